@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class BulletController : MonoBehaviour
+{
+    public float speed;
+
+    public GameController gameControllerScript;
+
+    public BulletController ()
+    {
+     
+    }
+
+    void OnEnable()
+    {
+        GetComponent<Rigidbody>().AddForce(transform.forward * speed);
+
+        Invoke("DestoryTheBullet", 0.5f);
+    }
+    public void DestoryTheBullet()
+    {
+        gameControllerScript.PoolBackTheBullet(gameObject);
+    }
+
+
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ColorCode : MonoBehaviour
+{
+    public Color ColorValue;
+
+    public ColorCode ()
+    {
+    }
+
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ItemInfo : MonoBehaviour
+{
+    public int id;
+    public int itemPrice;
+    public string type;
+
+    public ItemInfo()
+    {
+
+    }
+    void Start()
+    {
+    }
+}
