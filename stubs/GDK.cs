@@ -14,7 +14,7 @@ public class GDK_SFXController
     public void PauseMusicLoop() => Console.WriteLine("[music] paused");
 }
 
-public enum AdType { ADS_BANNER, ADS_INTERSTITIAL }
+public enum AdType { ADS_INTERSTITIAL }
 
 public enum BannerType { BOTTOM_CENTER }
 

@@ -33,6 +33,25 @@ public class JobTests
         return printed;
     }
 
+    Transform Segments() => host.levels.transform.GetChild(0).GetChild(0).GetChild(0);
+    int Flying() => host.bulletParent.transform.childCount;
+
+    // Each segment of the current wheel hit with its own colour
+    string ClearWheel()
+    {
+        return Play(Segments().Cast<Transform>().SelectMany((segment, i) => new[]
+        {
+            "press " + Host.ColourName(segment.GetComponent<Renderer>().material.color), "hold", "release", "hit " + i, "wait 0.2"
+        }).ToArray());
+    }
+
+    // A bullet of a colour that segment 0 doesn't have, hitting it
+    string WrongHit()
+    {
+        string right = Host.ColourName(Segments().GetChild(0).GetComponent<Renderer>().material.color);
+        return Play("press " + (right == "Red" ? "Blue" : "Red"), "hold", "release", "hit 0");
+    }
+
     [Fact]
     public void Job1_LaunchSetsFirstPrefsAndShowsTheMainMenu()
     {
@@ -56,5 +75,99 @@ public class JobTests
         Assert.Contains("[ad] banner hidden", started);
         Assert.Contains("[ad] native ad hidden", started);
         Assert.Contains("panels: UICanvas\n", started);
+    }
+
+    [Fact]
+    public void Job3_AColourButtonTakesTheHighlightAndColoursTheNextBullets()
+    {
+        Assert.Contains("colour Blue,", Play("press StartGame", "press Blue", "hold", "show"));
+        Assert.Equal("Blue", Host.ColourName(host.bulletParent.transform.GetChild(0).GetComponent<Renderer>().material.color));
+    }
+
+    [Fact]
+    public void Job4_HoldingFiresAtTheRateAndBulletsGoBackToThePool()
+    {
+        Play("press StartGame", "hold", "wait 0.25");
+        int fired = Flying();
+        Assert.InRange(fired, 2, 3);
+        Assert.True(host.player.GetComponent<Animator>().GetBool("Shoot"));
+        Assert.True(host.player.transform.GetChild(4).GetComponent<ParticleSystem>().isPlaying);
+        Play("release", "wait 0.1");
+        Assert.Equal(fired, Flying());
+        Play("wait 0.5");
+        Assert.Equal(0, Flying());
+        GameObject bullet = host.player.transform.GetChild(5).GetChild(9).gameObject;
+        Assert.False(bullet.activeSelf);
+        Assert.Equal("white", Host.ColourName(bullet.GetComponent<Renderer>().material.color));
+    }
+
+    [Fact]
+    public void Job5_HitsOfTheirOwnColourScoreAndTheLastWheelWinsTheLevel()
+    {
+        Play("press VibrationOnOff", "press StartGame");
+        string hit = Play("press " + Host.ColourName(Segments().GetChild(0).GetComponent<Renderer>().material.color), "hold", "release", "hit 0", "show");
+        Assert.Contains("[haptic] LightImpact", hit);
+        Assert.Contains("score 1, won 1", hit);
+        Assert.Contains("bullets flying 0", hit);
+        Assert.Contains("wheel: 0 hit, 1 ", hit);
+        string won = ClearWheel() + Play("show");
+        Assert.Contains("[sound] LevelComplete", won);
+        Assert.Contains("[ad] ADS_INTERSTITIAL shown at GamePlay", won);
+        Assert.Contains("panels: UICanvas WinPanel\n", won);
+        Assert.Equal(2, prefsManager.GetLevelNo());
+        Assert.Equal(Segments().childCount, prefsManager.GetTotalSocre());
+    }
+
+    [Fact]
+    public void Job6_AWrongColourEndsTheRunWithAnInterstitialEveryFifthTime()
+    {
+        UIManager.gameOverCounter = 4;
+        Play("press VibrationOnOff", "press StartGame");
+        string over = WrongHit() + Play("hold", "show");
+        Assert.Contains("[haptic] Failure", over);
+        Assert.Contains("the Player can't be touched now", over);
+        Assert.Contains("GameOverPanel", over);
+        Assert.DoesNotContain("ADS_INTERSTITIAL", over);
+        Assert.False(Segments().parent.GetComponent<rotaterController>().enabled);
+        Play("press ResumeBtn");
+        string fifth = WrongHit();
+        Assert.Contains("ADS_INTERSTITIAL", fifth);
+        Assert.Equal(1, UIManager.gameOverCounter);
+        Play("press ResumeBtn", "press Yellow", "hold", "wait 0.1", "release", "press Red", "hold", "release", "hit 0", "hit 0");
+        Assert.Equal(2, UIManager.gameOverCounter);
+    }
+
+    [Fact]
+    public void Job7_ResumeOrARewardedVideoContinuesTheRun()
+    {
+        Play("press StartGame");
+        foreach (string button in new[] { "ResumeBtn", "WatchVideo" })
+        {
+            WrongHit();
+            string continued = Play("press " + button, "show", "wait 0.1", "hold");
+            Assert.Contains("panels: UICanvas\n", continued);
+            Assert.Contains("[sound] Shoot", continued);
+            Play("release", "wait 0.6");
+        }
+    }
+
+    [Fact]
+    public void Job8_RestartAfterAWinPlaysLevelTwoWithTwoWheels()
+    {
+        Play("press StartGame");
+        ClearWheel();
+        string level2 = Play("press RestartGame", "press StartGame", "show");
+        Assert.Contains("level 2 (next 3), score 0, won 0, coins 4", level2);
+        Assert.Single(((Delegate)typeof(RavenInteractive.EasyMonetizer.EasyMonetizer).GetField("OnRewardedVideoCompleted",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).GetInvocationList());
+        GameObject first = Segments().parent.gameObject;
+        ClearWheel();
+        Play("hold");
+        Assert.Equal(0, Flying());
+        Assert.NotSame(first, Segments().parent.gameObject);
+        Assert.Equal(first.transform.localPosition.y - 35f, Segments().parent.localPosition.y);
+        Play("wait 1.5", "hold");
+        Assert.InRange(host.player.transform.position.z, 34.8f, 35f);
+        Assert.Equal(1, Flying());
     }
 }
