@@ -293,11 +293,11 @@ public class Host
         GameObject turrentShop = Make("turrentShop", store);
         Button("nextTurrentBtn", turrentShop, ui.nextTurrentBtn);
         Button("preTurrentBtn", turrentShop, ui.preTurrentBtn);
-        turretItems = Items("Turret", "Turrent", new[] { 0, 4, 500 }, turrentShop, shop);
+        turretItems = Items("Turret", "Turrent", new[] { 0, 2, 500 }, turrentShop, shop);
         GameObject roadShop = Make("roadShop", store, false);
         Button("nextRoadBtn", roadShop, ui.nextRoadBtn);
         Button("preRoadBtn", roadShop, ui.preRoadBtn);
-        roadItems = Items("Road", "Road", new[] { 0, 3, 800 }, roadShop, shop);
+        roadItems = Items("Road", "Road", new[] { 0, 2, 800 }, roadShop, shop);
         GameObject notEnough = Panel("NotEnoughCoinPanel", store);
         Button("ClosePanel", notEnough, () => ui.ClosePanel(notEnough));
 

@@ -170,4 +170,42 @@ public class JobTests
         Assert.InRange(host.player.transform.position.z, 34.8f, 35f);
         Assert.Equal(1, Flying());
     }
+
+    [Fact]
+    public void Job11_TheShopShowsEachItemsStatusAndBrowsesRoundBothTabs()
+    {
+        string opened = Play("press OpenShop", "show");
+        Assert.Contains("[ad] native ad hidden", opened);
+        Assert.Contains("panels: StoreCanvas\n", opened);
+        Assert.Contains("store coins 0: [Turret0 Used], Turret1 2, Turret2 500", opened);
+        Assert.False(host.player.activeSelf || host.levels.activeSelf);
+        Assert.Contains("[Turret2 500]", Play("press preTurrentBtn", "show"));
+        Assert.Contains("[Turret0 Used]", Play("press nextTurrentBtn", "show"));
+        Assert.Contains("[Road2 800]", Play("press openRoadShop", "press preRoadBtn", "show"));
+        Assert.Contains("[Road0 Used]", Play("press nextRoadBtn", "show"));
+        string closed = Play("press CloseShop", "show");
+        Assert.Contains("[ad] banner shown", closed);
+        Assert.Contains("panels: UICanvas mainMenuPanel\n", closed);
+        Assert.True(host.player.activeSelf && host.levels.activeSelf);
+    }
+
+    [Fact]
+    public void Job12_BuyingAndPickingItemsLastsAcrossARelaunch()
+    {
+        prefsManager.SetTotalScore(4);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("LoadingScreen");
+        string dear = Play("press OpenShop", "press preTurrentBtn", "press Buy", "show");
+        Assert.Contains("panels: StoreCanvas NotEnoughCoinPanel", dear);
+        Assert.Contains("store coins 4", dear);
+        string bought = Play("press ClosePanel", "press preTurrentBtn", "press Buy", "press openRoadShop", "press nextRoadBtn", "press Buy", "show");
+        Assert.Contains("turret Turret1, road Road1,", bought);
+        Assert.Contains("store coins 0: Road0 Used, [Road1 Used], Road2 800", bought);
+        string picked = Play("press openTrunnetShop", "press preTurrentBtn", "press Buy", "show");
+        Assert.Contains("store coins 0: [Turret0 Used], Turret1 Not Used", picked);
+        Play("press nextTurrentBtn", "press Buy", "press CloseShop", "press StartGame");
+        WrongHit();
+        string relaunched = Play("press RestartGame", "press OpenShop", "press Buy", "show");
+        Assert.Contains("turret Turret0, road Road1,", relaunched);
+        Assert.Equal(1, prefsManager.GetItemStatus("Turrent", 1));
+    }
 }

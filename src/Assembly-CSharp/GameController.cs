@@ -58,6 +58,7 @@ public class GameController : MonoBehaviour
         }
         else
         {
+            canonId = prefsManager.GetLastUsedCanon();
             if (prefsManager.GetLastRotator() < 5)
             {
                 TotalRotator = System.Convert.ToInt32((prefsManager.GetLevelNo() * rotatorSpwanFactor) + 1);
