@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -331,6 +332,7 @@ public class Host
         ui.VibrationOffSprite = vibrationOff;
         ui.VibrationBtnImg = vibrationImage;
         ui.watchVideo = watchVideo;
+        typeof(UIManager).GetField("ShareMessage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ui, "Hit each colour!");
 
         shop.canonStore = turretItems;
         shop.roadStore = roadItems;

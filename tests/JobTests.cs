@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using VoxelBusters.NativePlugins;
 using Xunit;
 
 public class JobTests
@@ -17,6 +18,8 @@ public class JobTests
         GameManager.Instance.FirstLaunch = true;
         GameController.ViberationFlag = false;
         UIManager.gameOverCounter = 0;
+        GDKSettings.AmazonDevice = false;
+        NPBinding.Sharing.result = eShareResult.CLOSED;
         Console.SetOut(output);
         host = new Host();
     }
@@ -207,5 +210,79 @@ public class JobTests
         string relaunched = Play("press RestartGame", "press OpenShop", "press Buy", "show");
         Assert.Contains("turret Turret0, road Road1,", relaunched);
         Assert.Equal(1, prefsManager.GetItemStatus("Turrent", 1));
+    }
+
+    [Fact]
+    public void Job9_PauseStopsTheWheelAndThePlayerUntilThePanelCloses()
+    {
+        string paused = Play("press StartGame", "press pauseGameBtn", "hold", "show");
+        Assert.Contains("[ad] ADS_INTERSTITIAL shown at GamePlay", paused);
+        Assert.Contains("the Player can't be touched now", paused);
+        Assert.Contains("panels: UICanvas PausePanel\n", paused);
+        Transform wheel = Segments().parent;
+        Assert.False(wheel.GetComponent<rotaterController>().enabled || wheel.GetComponent<Animator>().enabled);
+        Play("press ClosePanel");
+        Assert.True(wheel.GetComponent<rotaterController>().enabled && wheel.GetComponent<Animator>().enabled);
+        Assert.True(host.player.GetComponent<BoxCollider>().enabled);
+    }
+
+    [Fact]
+    public void Job10_TheBackKeyOpensTheExitPanelAndGameCloseQuits()
+    {
+        Assert.Contains("panels: UICanvas ExitPanel\n", Play("press StartGame", "back", "show"));
+        Assert.False(host.player.GetComponent<BoxCollider>().enabled);
+        Assert.Contains("panels: UICanvas\n", Play("press ClosePanel", "show"));
+        Assert.True(host.player.GetComponent<BoxCollider>().enabled);
+        Assert.Contains("[app] quit", Play("back", "press GameClose"));
+        Assert.True(host.quit);
+    }
+
+    [Fact]
+    public void Job13_VibrationTurnsOnAndOffWithItsSprite()
+    {
+        Assert.Contains("vibration VibrationOn,", Play("press VibrationOnOff", "show"));
+        Assert.True(GameController.ViberationFlag);
+        string off = Play("press VibrationOnOff", "show", "press StartGame") + ClearWheel();
+        Assert.Contains("vibration VibrationOff,", off);
+        Assert.DoesNotContain("[haptic]", off);
+    }
+
+    [Fact]
+    public void Job14_LinksRatingSharingAndPrivacyOpenTheirDialogs()
+    {
+        string links = Play("press OpenMoreGames", "press RateGame", "press LikeUs", "press ShareGame", "press PrivacyDialogue");
+        Assert.Contains("[sound] ButtonPressed\n[url] " + GDKSettings.GetMoreFunURL(), links);
+        Assert.Contains("[dialog] native review prompt", links);
+        Assert.Contains("[url] " + GDKSettings.GetFacebookURL(), links);
+        Assert.Contains("[share] Colour Shooter - Google Play Store / Hit each colour! " + GDKSettings.GetRateUsURL(), links);
+        Assert.Contains("Thank you for sharing our game.", links);
+        Assert.Contains("[dialog] privacy consent", links);
+        GDKSettings.AmazonDevice = true;
+        NPBinding.Sharing.result = eShareResult.CANCELLED;
+        string amazon = Play("press RateGame", "press ShareGame");
+        Assert.Contains("[url] " + GDKSettings.GetRateUsURL(), amazon);
+        Assert.Contains("Amazon AppStore", amazon);
+        Assert.DoesNotContain("Thank you", amazon);
+    }
+
+    [Fact]
+    public void Job15_PurchasesAreUnpaidAndRestoreNothing()
+    {
+        string billing = Play("press RemoveAds", "press RestorePurchases");
+        Assert.Contains("[billing] ID_PREMIUM: not paid, nothing unlocked", billing);
+        Assert.Contains("[billing] restore: no purchases to restore", billing);
+    }
+
+    [Fact]
+    public void Job16_TheMainMenuShowsItsOtherAdsOnEveryLoadButTheFirst()
+    {
+        string first = Play("press StartGame");
+        Assert.Contains("[ad] banner shown", first);
+        Assert.DoesNotContain("[ad] native ad shown", first);
+        WrongHit();
+        string second = Play("press RestartGame");
+        Assert.Contains("[ad] banner shown", second);
+        Assert.Contains("[ad] native ad shown", second);
+        Assert.Contains("[ad] ADS_INTERSTITIAL shown at MainMenu", second);
     }
 }
