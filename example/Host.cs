@@ -110,7 +110,7 @@ public class Host
         }
     }
 
-    GameObject Segments() => levels.transform.GetChild(0).GetChild(0).GetChild(0).gameObject;
+    Transform Segments() => levels.transform.GetChild(0).GetChild(0).GetChild(0);
 
     void Hit(int segment)
     {
@@ -118,21 +118,22 @@ public class Host
         {
             Console.WriteLine("no bullet flying");
         }
-        else if (segment < 0 || segment >= Segments().transform.childCount)
+        else if (segment < 0 || segment >= Segments().childCount)
         {
             Console.WriteLine("no segment " + segment);
         }
         else
         {
             Collider bullet = bulletParent.transform.GetChild(0).GetComponent<Collider>();
-            Segments().transform.GetChild(segment).gameObject.SendMessage("OnTriggerEnter", bullet);
+            Segments().GetChild(segment).gameObject.SendMessage("OnTriggerEnter", bullet);
         }
     }
 
     public static string ColourName(Color color)
     {
-        int index = Array.FindIndex(palette, c => ColorUtility.ToHtmlStringRGB(c) == ColorUtility.ToHtmlStringRGB(color));
-        return index >= 0 ? colourNames[index] : ColorUtility.ToHtmlStringRGB(color) == ColorUtility.ToHtmlStringRGB(afterHitColor) ? "hit" : "white";
+        string hex = ColorUtility.ToHtmlStringRGB(color);
+        int index = Array.FindIndex(palette, c => ColorUtility.ToHtmlStringRGB(c) == hex);
+        return index >= 0 ? colourNames[index] : hex == ColorUtility.ToHtmlStringRGB(afterHitColor) ? "hit" : "white";
     }
 
     static string Active(GameObject parent) => string.Join(" ", parent.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.gameObject.name));
@@ -146,10 +147,7 @@ public class Host
             + ", won " + texts["winScore"].text + ", coins " + texts["coins"].text + ", level bar " + fillBar.fillAmount);
         Console.WriteLine("colour " + string.Join(" ", colourButtons.Where(b => b.GetComponent<Image>().enabled).Select(b => b.name))
             + ", bullets flying " + bulletParent.transform.childCount + ", player z " + player.transform.position.z);
-        if (levels.transform.GetChild(0).childCount > 0)
-        {
-            Console.WriteLine("wheel: " + string.Join(", ", Segments().transform.Cast<Transform>().Select((t, i) => i + " " + ColourName(t.GetComponent<Renderer>().material.color))));
-        }
+        Console.WriteLine("wheel: " + string.Join(", ", Segments().Cast<Transform>().Select((t, i) => i + " " + ColourName(t.GetComponent<Renderer>().material.color))));
         Console.WriteLine("panels: " + string.Join(" ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
         Console.WriteLine("buttons: " + string.Join(" ", buttons.Keys.Where(b => b.activeInHierarchy).Select(b => b.name)));
         Console.WriteLine("turret " + Active(turrets) + ", road " + tube.material.name + ", vibration " + vibrationImage.sprite.name
@@ -228,7 +226,7 @@ public class Host
         bulletParent = Make("BulletParent");
 
         levels = Make("GameLevels");
-        GameObject level = Make("Level", levels);
+        Make("Level", levels);
         environments = Make("Envoirements");
         for (int i = 0; i < 3; i++)
         {
