@@ -133,6 +133,11 @@ namespace UnityEngine
             Engine.invokes.Add((Time.time + time, this, methodName));
         }
 
+        public void CancelInvoke(string methodName)
+        {
+            Engine.invokes.RemoveAll(call => call.target == this && call.method == methodName);
+        }
+
         public static void print(object message)
         {
             Console.WriteLine(message);

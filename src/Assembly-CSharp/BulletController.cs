@@ -19,6 +19,7 @@ public class BulletController : MonoBehaviour
     }
     public void DestoryTheBullet()
     {
+        CancelInvoke("DestoryTheBullet");
         gameControllerScript.PoolBackTheBullet(gameObject);
     }
 
