@@ -99,12 +99,12 @@ public class JobTests
         Assert.Equal(fired, Flying());
         Play("wait 0.5");
         Assert.Equal(0, Flying());
-        GameObject bullet = host.player.transform.GetChild(5).GetChild(9).gameObject;
+        Transform pool = host.player.transform.GetChild(5);
+        GameObject bullet = pool.GetChild(9).gameObject;
         Assert.False(bullet.activeSelf);
         Assert.Equal("white", Host.ColourName(bullet.GetComponent<Renderer>().material.color));
         // Two bullets that hit early go back once each: the first one's 0.5 s return is cancelled
         Play("hold", "wait 0.12", "release", "hit 0", "hit 0");
-        Transform pool = host.player.transform.GetChild(5);
         GameObject second = pool.GetChild(pool.childCount - 1).gameObject;
         Play("wait 0.4");
         Assert.Same(second, pool.GetChild(pool.childCount - 1).gameObject);
