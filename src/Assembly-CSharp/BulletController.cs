@@ -6,11 +6,6 @@ public class BulletController : MonoBehaviour
 
     public GameController gameControllerScript;
 
-    public BulletController ()
-    {
-     
-    }
-
     void OnEnable()
     {
         GetComponent<Rigidbody>().AddForce(transform.forward * speed);

@@ -4,10 +4,6 @@ public class ColorCode : MonoBehaviour
 {
     public Color ColorValue;
 
-    public ColorCode ()
-    {
-    }
-
     void Start()
     {
     }

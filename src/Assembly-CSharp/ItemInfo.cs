@@ -6,10 +6,6 @@ public class ItemInfo : MonoBehaviour
     public int itemPrice;
     public string type;
 
-    public ItemInfo()
-    {
-
-    }
     void Start()
     {
     }
