@@ -12,7 +12,7 @@ public class MainmenuAd : MonoBehaviour {
 
     void OnEnable()
     {
-        AdsManager.ShowBanner(0);
+        AdsManager.ShowBanner((int)BannerType.BOTTOM_CENTER);
 
         if (GameManager.Instance.FirstLaunch)
         {
@@ -21,7 +21,7 @@ public class MainmenuAd : MonoBehaviour {
         else
         {
             AdsManager.ShowRavenNativeAd();
-            AdsManager.ShowAdvertisement(0,"MainMenu");
+            AdsManager.ShowAdvertisement((int)AdType.ADS_INTERSTITIAL, "MainMenu");
         }
     }
 }
