@@ -25,7 +25,7 @@ public class GameController : MonoBehaviour
 
     public GameObject Envoirements;
     private int spwandRotator;
-    private Color tempColor;
+    private Color bulletColor;
     int levelNo;
 
     private Vector3 lastRotatorPos;
@@ -74,7 +74,7 @@ public class GameController : MonoBehaviour
 
         levelNo = 0;
         currentLevelObj = GameObject.Find("GameLevels").gameObject.transform.GetChild(levelNo).gameObject;
-        tempColor = FirstColor.GetComponent<ColorCode>().ColorValue;
+        bulletColor = FirstColor.GetComponent<ColorCode>().ColorValue;
         FirstColor.transform.gameObject.GetComponent<Image>().enabled = true;
         lastSelectedColor = FirstColor;
         OnEnvoirnment();
@@ -92,7 +92,7 @@ public class GameController : MonoBehaviour
 
         GameObject currentSelected = EventSystem.current.currentSelectedGameObject.gameObject;
         
-        tempColor = currentSelected.GetComponent<ColorCode>().ColorValue;
+        bulletColor = currentSelected.GetComponent<ColorCode>().ColorValue;
         
         lastSelectedColor = currentSelected;
         lastSelectedColor.transform.gameObject.GetComponent<Image>().enabled = true;
@@ -106,7 +106,7 @@ public class GameController : MonoBehaviour
         GameObject bullet = bulletPool.transform.GetChild(0).gameObject;
 
         bullet.transform.parent = BulletParent.transform;
-        bullet.GetComponent<Renderer>().material.color = tempColor;
+        bullet.GetComponent<Renderer>().material.color = bulletColor;
         bullet.SetActive(true);
     }
 

@@ -10,7 +10,7 @@ public class hitObject : MonoBehaviour
 
     GameObject currentLevelObj;
     rotaterController rotaterScript;
-    playerController playerObj;
+    playerController playerScript;
     Color selfColor;
 
     bool popLerpOut;
@@ -26,7 +26,7 @@ public class hitObject : MonoBehaviour
         popInVector = new Vector3(1f, 1f, 1f);
 
         gameManagerScript = GameObject.Find("GameManager").GetComponent<GameController>();
-        playerObj = GameObject.Find("Player").GetComponent<playerController>();
+        playerScript = GameObject.Find("Player").GetComponent<playerController>();
     }
 
     // Update is called once per frame
@@ -93,7 +93,7 @@ public class hitObject : MonoBehaviour
                     if (GameController.TotalRotator != 0)
                     {
                         gameManagerScript.SpwanRotater();
-                        playerObj.lerpPlayer();
+                        playerScript.lerpPlayer();
                         gameManagerScript.updateLevelBar();
                         Destroy(currentLevelObj.transform.GetChild(0).gameObject);
                     }

@@ -86,12 +86,12 @@ public class purcahseController : MonoBehaviour
 
     public void PurcahseItem()
     {
-        GameObject parentObj = EventSystem.current.currentSelectedGameObject;
+        GameObject pressedButton = EventSystem.current.currentSelectedGameObject;
 
-        int itemPrice = parentObj.transform.parent.GetComponent<ItemInfo>().itemPrice;
-        int itemID = parentObj.transform.parent.GetComponent<ItemInfo>().id;
+        int itemPrice = pressedButton.transform.parent.GetComponent<ItemInfo>().itemPrice;
+        int itemID = pressedButton.transform.parent.GetComponent<ItemInfo>().id;
 
-        string type = parentObj.transform.parent.GetComponent<ItemInfo>().type;
+        string type = pressedButton.transform.parent.GetComponent<ItemInfo>().type;
         if (prefsManager.GetItemStatus(type, itemID) == 0)
         {
             //  Check For Score Between
@@ -105,7 +105,7 @@ public class purcahseController : MonoBehaviour
                 prefsManager.SetItemStatus(type, itemID);
                 prefsManager.SetTotalScore(prefsManager.GetTotalSocre() - itemPrice);
                 UiManagerScript.updateGameScore();
-                parentObj.transform.GetChild(0).gameObject.transform.GetComponent<Text>().text = "Used";
+                pressedButton.transform.GetChild(0).gameObject.transform.GetComponent<Text>().text = "Used";
 
                 print("tpye is " + type);
                 if(type == "Turrent")
@@ -116,9 +116,9 @@ public class purcahseController : MonoBehaviour
                     //  Turn Off Text Last Time Used
                     gameObject.GetComponent<GameController>().canonId = itemID;
                    
-                    GameObject tempObj = parentObj.transform.parent.parent.GetChild(prefsManager.GetLastUsedCanon()).gameObject;
+                    GameObject lastUsedCanonItem = pressedButton.transform.parent.parent.GetChild(prefsManager.GetLastUsedCanon()).gameObject;
 
-                    tempObj.transform.GetChild(1).GetChild(0).gameObject.transform.GetComponent<Text>().text = "Not Used";
+                    lastUsedCanonItem.transform.GetChild(1).GetChild(0).gameObject.transform.GetComponent<Text>().text = "Not Used";
 
                     //  Enable This Item
                     gameCanonObject.transform.GetChild(gameObject.GetComponent<GameController>().canonId).gameObject.SetActive(true);
@@ -146,23 +146,23 @@ public class purcahseController : MonoBehaviour
             TubeObj.material = materialList[itemID];
             prefsManager.SetlastUsedRoadTexture(itemID);
             gameObject.GetComponent<GameController>().roadId = itemID;
-            parentObj.transform.GetChild(0).gameObject.transform.GetComponent<Text>().text = "Used";
+            pressedButton.transform.GetChild(0).gameObject.transform.GetComponent<Text>().text = "Used";
         }
         else
         {
             //  Disable last Used
             gameCanonObject.transform.GetChild(gameObject.GetComponent<GameController>().canonId).gameObject.SetActive(false);
-            GameObject tempObj = parentObj.transform.parent.parent.GetChild(prefsManager.GetLastUsedCanon()).gameObject;
+            GameObject lastUsedCanonItem = pressedButton.transform.parent.parent.GetChild(prefsManager.GetLastUsedCanon()).gameObject;
 
             gameObject.GetComponent<GameController>().canonId = itemID;
             gameCanonObject.transform.GetChild(gameObject.GetComponent<GameController>().canonId).gameObject.SetActive(true);
             prefsManager.SetlastUsedCanon(itemID);
             //  Set False for last used Canon
-            tempObj.transform.GetChild(1).GetChild(0).gameObject.transform.GetComponent<Text>().text = "Not Used";
+            lastUsedCanonItem.transform.GetChild(1).GetChild(0).gameObject.transform.GetComponent<Text>().text = "Not Used";
          
           
           //  Set Current Canon
-            parentObj.transform.GetChild(0).gameObject.transform.GetComponent<Text>().text = "Used";
+            pressedButton.transform.GetChild(0).gameObject.transform.GetComponent<Text>().text = "Used";
           
         }
       
