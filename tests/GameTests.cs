@@ -1,4 +1,4 @@
-// One short test a job of ../shared/jobs.md, played through the example host's scene and commands
+// One short test a job of the game, played through the example host's scene and commands
 using System;
 using System.IO;
 using System.Linq;
@@ -6,13 +6,13 @@ using UnityEngine;
 using VoxelBusters.NativePlugins;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
     readonly StringWriter output = new StringWriter();
     readonly Host host;
 
     // A new install: no prefs, first launch, vibration off
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         GameManager.Instance.FirstLaunch = true;
@@ -56,7 +56,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_LaunchSetsFirstPrefsAndShowsTheMainMenu()
+    public void LaunchSetsFirstPrefsAndShowsTheMainMenu()
     {
         string shown = Play("show");
         int[] prefs = { prefsManager.GetLevelNo(), prefsManager.GetItemStatus("Turrent", 0), prefsManager.GetItemStatus("Road", 0) };
@@ -71,7 +71,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_StartGameHidesTheMenuAndItsAds()
+    public void StartGameHidesTheMenuAndItsAds()
     {
         string started = Play("press StartGame", "show");
         Assert.Contains("[music] GamePlayMusic", started);
@@ -81,14 +81,14 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_AColourButtonTakesTheHighlightAndColoursTheNextBullets()
+    public void AColourButtonTakesTheHighlightAndColoursTheNextBullets()
     {
         Assert.Contains("colour Blue,", Play("press StartGame", "press Blue", "hold", "show"));
         Assert.Equal("Blue", Host.ColourName(host.bulletParent.transform.GetChild(0).GetComponent<Renderer>().material.color));
     }
 
     [Fact]
-    public void Job4_HoldingFiresAtTheRateAndBulletsGoBackToThePool()
+    public void HoldingFiresAtTheRateAndBulletsGoBackToThePool()
     {
         Play("press StartGame", "hold", "wait 0.25");
         int fired = Flying();
@@ -111,7 +111,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_HitsOfTheirOwnColourScoreAndTheLastWheelWinsTheLevel()
+    public void HitsOfTheirOwnColourScoreAndTheLastWheelWinsTheLevel()
     {
         Play("press VibrationOnOff", "press StartGame");
         string hit = Play("press " + Host.ColourName(Segments().GetChild(0).GetComponent<Renderer>().material.color), "hold", "release", "hit 0", "show");
@@ -128,7 +128,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_AWrongColourEndsTheRunWithAnInterstitialEveryFifthTime()
+    public void AWrongColourEndsTheRunWithAnInterstitialEveryFifthTime()
     {
         UIManager.gameOverCounter = 4;
         Play("press VibrationOnOff", "press StartGame");
@@ -147,7 +147,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_ResumeOrARewardedVideoContinuesTheRun()
+    public void ResumeOrARewardedVideoContinuesTheRun()
     {
         Play("press StartGame");
         foreach (string button in new[] { "ResumeBtn", "WatchVideo" })
@@ -161,7 +161,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_RestartAfterAWinPlaysLevelTwoWithTwoWheels()
+    public void RestartAfterAWinPlaysLevelTwoWithTwoWheels()
     {
         Play("press StartGame");
         ClearWheel();
@@ -181,7 +181,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_TheShopShowsEachItemsStatusAndBrowsesRoundBothTabs()
+    public void TheShopShowsEachItemsStatusAndBrowsesRoundBothTabs()
     {
         string opened = Play("press OpenShop", "show");
         Assert.Contains("[ad] native ad hidden", opened);
@@ -199,7 +199,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_BuyingAndPickingItemsLastsAcrossARelaunch()
+    public void BuyingAndPickingItemsLastsAcrossARelaunch()
     {
         prefsManager.SetTotalScore(4);
         UnityEngine.SceneManagement.SceneManager.LoadScene("LoadingScreen");
@@ -219,7 +219,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_PauseStopsTheWheelAndThePlayerUntilThePanelCloses()
+    public void PauseStopsTheWheelAndThePlayerUntilThePanelCloses()
     {
         string paused = Play("press StartGame", "press pauseGameBtn", "hold", "show");
         Assert.Contains("[ad] ADS_INTERSTITIAL shown at GamePlay", paused);
@@ -233,7 +233,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_TheBackKeyOpensTheExitPanelAndGameCloseQuits()
+    public void TheBackKeyOpensTheExitPanelAndGameCloseQuits()
     {
         Assert.Contains("panels: UICanvas ExitPanel\n", Play("press StartGame", "back", "show"));
         Assert.False(host.player.GetComponent<BoxCollider>().enabled);
@@ -244,7 +244,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_VibrationTurnsOnAndOffWithItsSprite()
+    public void VibrationTurnsOnAndOffWithItsSprite()
     {
         Assert.Contains("vibration VibrationOn,", Play("press VibrationOnOff", "show"));
         Assert.True(GameController.ViberationFlag);
@@ -254,7 +254,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_LinksRatingSharingAndPrivacyOpenTheirDialogs()
+    public void LinksRatingSharingAndPrivacyOpenTheirDialogs()
     {
         string links = Play("press OpenMoreGames", "press RateGame", "press LikeUs", "press ShareGame", "press PrivacyDialogue");
         Assert.Contains("[sound] ButtonPressed\n[url] " + GDKSettings.GetMoreFunURL(), links);
@@ -272,7 +272,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_PurchasesAreUnpaidAndRestoreNothing()
+    public void PurchasesAreUnpaidAndRestoreNothing()
     {
         string billing = Play("press RemoveAds", "press RestorePurchases");
         Assert.Contains("[billing] ID_PREMIUM: not paid, nothing unlocked", billing);
@@ -280,7 +280,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_TheMainMenuShowsItsOtherAdsOnEveryLoadButTheFirst()
+    public void TheMainMenuShowsItsOtherAdsOnEveryLoadButTheFirst()
     {
         string first = Play("press StartGame");
         Assert.Contains("[ad] banner shown", first);
