@@ -1,5 +1,5 @@
-// The example host: does Unity's part for the game's scripts. It builds the gameplay scene of
-// ../shared/scene.md in code on the engine stand-in, loads it, and plays it from typed commands.
+// The example host: does Unity's part for the game's scripts. It builds the gameplay scene in
+// code on the engine stand-in, loads it, and plays it from typed commands.
 using System;
 using System.Collections.Generic;
 using System.Linq;
